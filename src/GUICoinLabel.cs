@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows the coin total once at start, then follows every refresh event.
+/// </summary>
+public class GUICoinLabel : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+
+		GameDB DB =  GameObject.Find("DATABASE").GetComponent <GameDB>();
+		int value = DB._GetCoin ();
+
+		// With "##,#" a value of 12345 shows as "12,345"; a value of zero renders as an empty
+		// string.
+		GetComponent <UILabel>().text = value.ToString("##,#");
+	}
+
+	void OnEnable () {
+		
+		// Subscribes on enable but unsubscribes only on destroy, so each disable/enable pair adds
+		// another handler.
+		GameDB._OnRefreshCoin+=CoinDB__OnRefreshCoin;
+	
+	}
+
+	void OnDestroy()
+	{
+		
+		GameDB._OnRefreshCoin-=CoinDB__OnRefreshCoin;
+		
+		
+	}
+
+	void CoinDB__OnRefreshCoin (int Coin)
+	{
+		GetComponent <UILabel>().text = Coin.ToString("##,#");
+	}
+
+}
