@@ -204,11 +204,10 @@ public class ArchievementManager : MonoBehaviour {
         // anything from 100 up reports full progress.
         double values = ((double)levelNo / 100.0d) * 100.0d;
         NPBinding.GameServices.ReportProgressWithGlobalID(CHALLENGE, values, (bool _status, string _error) => {
-            // The failure log names MissionMap03 even though this reports CHALLENGE.
             if (_status)
                 Debug.Log("Success Send");
             else
-                Debug.Log("Error MissionMap03 = " + _error);
+                Debug.Log("Error CHALLENGE = " + _error);
         });
     }
 

@@ -45,10 +45,10 @@ public class Dorse : MonoBehaviour {
 				// only takes effect at the end of the frame.
 				GetComponent<HingeJoint>().connectedBody=null;
 				Destroy(GetComponent<HingeJoint>());
-				// CheckMissions runs before the error count goes up, so the result panel shown by
-				// the last mission lacks this error.
-				MissionGUI.instance.CheckMissions();
+				// The error is counted before CheckMissions, so the result panel shown by the last
+				// mission includes it.
 				MissionGUI.instance.On_MissionError();
+				MissionGUI.instance.CheckMissions();
 			}
 		}
 	}

@@ -306,8 +306,7 @@ public class GameDB : MonoBehaviour
 
     /// <summary>
     /// Migration from the old table. It starts at 1 and adds one per set flag from Level_1 to
-    /// Level_49, because the loop stops at 50. For example, with flags 1 to 3 set, MaxLevel becomes
-    /// 4.
+    /// Level_50. For example, with flags 1 to 3 set, MaxLevel becomes 4.
     /// </summary>
     void SetDefaultLevel_To_Update()
     {
@@ -315,7 +314,7 @@ public class GameDB : MonoBehaviour
 
         int CountLevel = 1;
 
-        for (int i = 1, total = 50; i != total; i++)
+        for (int i = 1, total = 50; i <= total; i++)
         {
             if (_GetLevel(i))
             {

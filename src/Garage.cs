@@ -221,10 +221,8 @@ public class Garage : MonoBehaviour {
 	// Click next btn
 	public void clickNext()
 	{
-		// carIndex can reach carList.Count here; DrawScane then matches no car and hides them all,
-		// while "DEFCAR" saves that index, so Start fails next time. The right button, hidden on
-		// the last car, normally prevents this.
-		if(carIndex < carList.Count)
+		// carIndex stops at the last car, as clickBack stops at the first.
+		if(carIndex < carList.Count - 1)
 		{
 			carIndex++;
 			DrawScane();

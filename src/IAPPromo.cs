@@ -12,6 +12,11 @@ public class IAPPromo : MonoBehaviour, IStoreListener
 	{
 		Instance = this;
 	}
+
+	void Start()
+	{
+		UnityPurchasing.Initialize(this, ConfigurationBuilder.Instance(StandardPurchasingModule.Instance()).AddProduct("coin_promo_500", ProductType.Consumable));
+	}
 	public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
 	{
 		Debug.Log("   IAP OnInitialized");

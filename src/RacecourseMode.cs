@@ -245,11 +245,11 @@ public class RacecourseMode : MonoBehaviour {
 	{
 		if (_success) {
 
+			// Written before a retried send, so its "OK" stays.
+			sendScoreLB.text = "SEND SCORE";
 			if (finish) {
 				SendScore();
 			}	
-			// Runs after a retried send and overwrites its "OK".
-			sendScoreLB.text = "SEND SCORE";
 		}
 		else {
 			sendScoreLB.text = "ERROR";
