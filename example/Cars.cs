@@ -17,7 +17,7 @@ public static class Cars
     {
         new Spec { name = "Jeep_03", price = 10000, levelBonus = 500, palette = new[] { new Color32(200, 30, 30, 255), new Color32(30, 60, 200, 255), new Color32(40, 160, 60, 255), new Color32(230, 200, 40, 255) } },
         new Spec { name = "Pickup_01", price = 30000, levelBonus = 800, palette = new[] { new Color32(240, 240, 240, 255), new Color32(20, 20, 20, 255), new Color32(240, 130, 20, 255), new Color32(120, 120, 120, 255) } },
-        new Spec { name = "Truck_01", price = 60000, levelBonus = 1200, palette = new[] { new Color32(128, 128, 128, 255), new Color32(20, 30, 90, 255), new Color32(110, 110, 30, 255), new Color32(120, 20, 30, 255) } },
+        new Spec { name = "Truck_01", price = 70000, levelBonus = 1200, palette = new[] { new Color32(128, 128, 128, 255), new Color32(20, 30, 90, 255), new Color32(110, 110, 30, 255), new Color32(120, 20, 30, 255) } },
     };
 
     /// <summary>A car with its wheels, tuning, colour, damage, sound and hitch pin.</summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -16,11 +17,13 @@ public sealed class GameRun : IDisposable
 {
     public readonly string Save;
     public readonly List<string> Log = new List<string>();
+    readonly bool ownSave;
 
     public GameRun(bool start = true, string save = null, string proxy = "http://127.0.0.1:9")
     {
         Engine.Reset();
         ResetStatics();
+        ownSave = save == null;
         Save = save ?? Directory.CreateTempSubdirectory("game").FullName;
         Environment.SetEnvironmentVariable("http_proxy", proxy);
         Debug.onLog += line => { lock (Log) Log.Add(line); };
@@ -35,16 +38,31 @@ public sealed class GameRun : IDisposable
         Wait(1);
     }
 
+    static Dictionary<FieldInfo, object> initial;
+
+    /// <summary>
+    /// Puts every static field of the game, the stand-ins and the start back to its first value;
+    /// an object of theirs is made afresh.
+    /// </summary>
     static void ResetStatics()
     {
-        foreach (Type type in new[] { typeof(GameDB), typeof(Engine), typeof(Player) }.SelectMany(t => t.Assembly.GetTypes()))
+        Assembly[] ours = { typeof(GameDB).Assembly, typeof(Engine).Assembly, typeof(Player).Assembly };
+        if (initial == null)
         {
-            if (type.ContainsGenericParameters) continue;
-            FieldInfo[] fields = type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (fields.Any(f => f.IsInitOnly && !type.Name.StartsWith("<"))) continue;
-            foreach (FieldInfo f in fields.Where(f => !f.IsLiteral && !f.IsInitOnly))
-                f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            if (type.TypeInitializer != null && !fields.Any(f => f.IsInitOnly)) type.TypeInitializer.Invoke(null, null);
+            initial = new Dictionary<FieldInfo, object>();
+            foreach (Type type in ours.SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters))
+            {
+                RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsLiteral && !f.IsInitOnly) initial[f] = f.GetValue(null);
+            }
+        }
+        foreach (KeyValuePair<FieldInfo, object> field in initial)
+        {
+            object value = field.Value;
+            if (value != null && value.GetType().IsClass && !(value is string) && !(value is Delegate) && ours.Contains(value.GetType().Assembly))
+                value = Activator.CreateInstance(value.GetType(), true);
+            field.Key.SetValue(null, value);
         }
     }
 
@@ -74,6 +92,6 @@ public sealed class GameRun : IDisposable
     public void Dispose()
     {
         Engine.Reset();
-        try { Directory.Delete(Save, true); } catch (IOException) { }
+        if (ownSave) Directory.Delete(Save, true);
     }
 }
