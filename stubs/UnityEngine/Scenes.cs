@@ -43,7 +43,6 @@ namespace UnityEngine.SceneManagement
             activeScene = sceneName;
             Debug.Log("Scene " + sceneName);
             Engine.Build(() => { build(); return null; });
-            op.progress = 1;
             op.isDone = true;
         }
     }

@@ -88,14 +88,8 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             call = new WebCall(request);
-            UnityWebRequestAsyncOperation op = new UnityWebRequestAsyncOperation();
-            Task.Run(() =>
-            {
-                while (!call.done) System.Threading.Thread.Sleep(5);
-                op.progress = 1;
-                op.isDone = true;
-            });
-            return op;
+            WebCall sent = call;
+            return new UnityWebRequestAsyncOperation { doneWhen = () => sent.done };
         }
 
         public bool isNetworkError { get { return call.done && call.status == 0; } }
