@@ -82,6 +82,15 @@ public static class Levels
         return line;
     }
 
+    /// <summary>The pause button and the pause panel's buttons, wired to one script's handlers.</summary>
+    static void PauseButtons(Common c, MonoBehaviour target, string pause, string contunie, string main, string restart = null)
+    {
+        Button("Pause", c.buttons, target, pause);
+        Button("Continue", c.pausePanel, target, contunie);
+        Button(restart == null ? "PauseExit" : "PauseMain", c.pausePanel, target, main);
+        if (restart != null) Button("PauseRestart", c.pausePanel, target, restart);
+    }
+
     /// <summary>A level manager with its pause and success panels, and the car loader beside it.</summary>
     static GUILevelManager Manager(Common c)
     {
@@ -91,10 +100,7 @@ public static class Levels
         lm.panelControls = c.controls;
         lm.panelButtons = c.buttons;
         lm.panelPause = c.pausePanel;
-        Button("Pause", c.buttons, lm, "Click_Pause");
-        Button("Continue", c.pausePanel, lm, "Click_Contunie");
-        Button("PauseMain", c.pausePanel, lm, "Click_Main");
-        Button("PauseRestart", c.pausePanel, lm, "Click_Restart");
+        PauseButtons(c, lm, "Click_Pause", "Click_Contunie", "Click_Main", "Click_Restart");
         lm.panelSuccess = Panel("SuccessPanel", c.gui, false);
         lm.damageLB = Label("DamageValue", lm.panelSuccess);
         lm.totalPoint = Label("TotalValue", lm.panelSuccess);
@@ -165,10 +171,7 @@ public static class Levels
         r.controlPanel = c.controls;
         r.buttonsPanel = c.buttons;
         r.pausePanel = c.pausePanel;
-        Button("Pause", c.buttons, r, "ClickPause");
-        Button("Continue", c.pausePanel, r, "ClickContunie");
-        Button("PauseMain", c.pausePanel, r, "ClickMain");
-        Button("PauseRestart", c.pausePanel, r, "ClickRestart");
+        PauseButtons(c, r, "ClickPause", "ClickContunie", "ClickMain", "ClickRestart");
         r.timeLB = Label("Time", c.gui, "0");
         r.timeOutPanel = Panel("TimeOutPanel", c.gui, false);
         r.successPanel = Panel("SuccessPanel", c.gui, false);
@@ -228,10 +231,7 @@ public static class Levels
         g.buttonsPanel = c.buttons;
         g.pausePanel = c.pausePanel;
         g.missionLB = Label("MissionLabel", c.gui);
-        Button("Pause", c.buttons, g, "ClickPause");
-        Button("Continue", c.pausePanel, g, "ClickContunie");
-        Button("PauseMain", c.pausePanel, g, "ClickMain");
-        Button("PauseRestart", c.pausePanel, g, "ClickRestart");
+        PauseButtons(c, g, "ClickPause", "ClickContunie", "ClickMain", "ClickRestart");
         g.missionEndPanel = Add<GUIPanel_MissionSuccess>(Obj("MissionSuccess"));
         g.missionEndPanel.panel = Panel("MissionSuccessPanel", c.gui, false);
         g.missionEndPanel.addCoinLabel = Label("MissionCoin", g.missionEndPanel.panel);
@@ -271,9 +271,7 @@ public static class Levels
         b.controlPanel = c.controls;
         b.buttonsPanel = c.buttons;
         b.pausePanel = c.pausePanel;
-        Button("Pause", c.buttons, b, "ClickPause");
-        Button("Continue", c.pausePanel, b, "ClickContunie");
-        Button("PauseExit", c.pausePanel, b, "GoExit");
+        PauseButtons(c, b, "ClickPause", "ClickContunie", "GoExit");
         b.endPanel = Panel("EndPanel", c.gui, false);
         b.succecText = Label("SuccessText", b.endPanel, "BONUS +5,000").gameObject;
         b.errorText = Label("ErrorText", b.endPanel, "FAILED").gameObject;

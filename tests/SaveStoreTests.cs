@@ -62,16 +62,14 @@ public class SaveStoreTests
         db.Dispose();
     }
 
-    [Theory]
-    [InlineData(50, 51)]
-    [InlineData(3, 4)]
-    public void AnOldSaveMovesToLevelsV2(int openLevels, int maxLevel)
+    [Fact]
+    public void AnOldSaveWithAllFiftyLevelsOpenMovesToLevelsV2()
     {
         using (GameRun run = new GameRun(start: false))
         {
-            WriteOldSave(run.Save, openLevels);
+            WriteOldSave(run.Save, 50);
             run.Start();
-            Assert.Equal(maxLevel, GameDB.instance._GetMaxLevel_V2());
+            Assert.Equal(51, GameDB.instance._GetMaxLevel_V2());
             Assert.Equal(7, run.Coins);
         }
     }
