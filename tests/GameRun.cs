@@ -19,6 +19,12 @@ public sealed class GameRun : IDisposable
     public readonly List<string> Log = new List<string>();
     readonly bool ownSave;
 
+    static GameRun()
+    {
+        // The race course's System.Timers.Timer fires on a pool thread while a paced wait sleeps.
+        System.Threading.ThreadPool.SetMinThreads(8, 8);
+    }
+
     public GameRun(bool start = true, string save = null, string proxy = "http://127.0.0.1:9")
     {
         Engine.Reset();

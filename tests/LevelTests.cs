@@ -256,7 +256,7 @@ public class LevelTests
     {
         using (GameRun run = OnCourse(limit1, limit2, limit3))
         {
-            run.Do("trigger StartLine Jeep_03", "wait 1.3", "trigger FinishLine Jeep_03");
+            run.Do("trigger StartLine Jeep_03", "wait 1.5", "trigger FinishLine Jeep_03");
             Assert.Equal(bonus, Text("BonusValue"));
         }
     }

@@ -189,7 +189,7 @@ public class OnlineTests
         {
             GameDB.instance._PurchaseScene("Terrain_Real_Racecourse_2");
             run.Do("click Purchase", "click Confirm", "click Start", "click RealMaps", "click RealMap_02", "");
-            run.Do("trigger StartLine Jeep_03", "wait 1.2", "trigger FinishLine Jeep_03", "click SendScore");
+            run.Do("trigger StartLine Jeep_03", "wait 1.5", "trigger FinishLine Jeep_03", "click SendScore");
             Assert.True(run.Logged("ReportScore LD_Forest_Map_02 10"));
             Assert.Equal("OK", Text("SendScoreText"));
             Assert.Equal(Color.gray, Get<UISprite>("SendScore").color);
