@@ -31,7 +31,6 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Collider thisCollider;
-        public Collider otherCollider;
     }
 
     public class Collision
@@ -51,8 +50,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public Vector3 point;
-        public float distance;
-        public Transform transform { get { return collider.transform; } }
     }
 
     public static class Physics
@@ -85,7 +82,7 @@ namespace UnityEngine
                     float dist = System.Math.Max(near, 0);
                     if (dist > best) continue;
                     best = dist;
-                    hitInfo = new RaycastHit { collider = box, distance = dist, point = origin + d * dist };
+                    hitInfo = new RaycastHit { collider = box, point = origin + d * dist };
                 }
             }
             return hitInfo.collider != null;
