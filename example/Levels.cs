@@ -15,7 +15,7 @@ public static class Levels
         public GameObject createPoint;
     }
 
-    static Common BuildCommon(bool missionControls = false)
+    static Common BuildCommon()
     {
         Common c = new Common();
         Add<BoxCollider>(Obj("Ground", null, true, "ground"), b => { b.center = new Vector3(0, -1, 0); b.size = new Vector3(80, 1, 80); });

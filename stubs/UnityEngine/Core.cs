@@ -315,8 +315,11 @@ namespace UnityEngine
                 c.awake = true;
                 Call(c, "Awake");
             }
-            if (!(c is Behaviour b) || b.enabled) Call(c, "OnEnable");
+            if (IsOn(c)) Call(c, "OnEnable");
         }
+
+        /// <summary>A component other than a Behaviour is always on; a Behaviour when enabled.</summary>
+        static bool IsOn(Component c) { return !(c is Behaviour b) || b.enabled; }
 
         internal static void ActiveChanged(GameObject go, bool nowActive)
         {
@@ -324,7 +327,7 @@ namespace UnityEngine
             foreach (Component c in go.components.ToList())
             {
                 if (nowActive) Wake(c);
-                else if (c.awake && (!(c is Behaviour b) || b.enabled)) Call(c, "OnDisable");
+                else if (c.awake && IsOn(c)) Call(c, "OnDisable");
             }
             foreach (Transform child in go.transform.Children.ToList())
                 if (child.gameObject.activeSelf) ActiveChanged(child.gameObject, nowActive);
@@ -433,7 +436,7 @@ namespace UnityEngine
 
         static void RemoveComponent(Component c)
         {
-            if (c.awake && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled)) Call(c, "OnDisable");
+            if (c.awake && c.gameObject.activeInHierarchy && IsOn(c)) Call(c, "OnDisable");
             if (c.awake) Call(c, "OnDestroy");
             c.destroyed = true;
             c.gameObject.components.Remove(c);
@@ -453,7 +456,7 @@ namespace UnityEngine
             Collect(go, all);
             List<Component> awake = all.SelectMany(o => o.components.Where(c => c.awake)).ToList();
             foreach (Component c in awake)
-                if (c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled)) Call(c, "OnDisable");
+                if (c.gameObject.activeInHierarchy && IsOn(c)) Call(c, "OnDisable");
             foreach (Component c in awake) Call(c, "OnDestroy");
             foreach (GameObject o in all)
             {
