@@ -2,6 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Shows the rating prompt when the "OC" counter is 3, 10, 20 or 30.
+/// Each start on which the prompt is not due adds one to the counter.
 /// </summary>
 public class GUIRateUsPopup : MonoBehaviour {
 
@@ -40,13 +41,13 @@ public class GUIRateUsPopup : MonoBehaviour {
 			return;
 		}
 
+		PlayerPrefs.SetInt("OC",PlayerPrefs.GetInt("OC",0)+1);
 	
 	}
 
 	public void ClickGo()
 	{
-		// The counter only grows when the prompt is answered, so an unanswered prompt keeps
-		// reappearing.
+		// An unanswered prompt keeps the counter, so it shows again on the next start.
 		PlayerPrefs.SetInt("OC",PlayerPrefs.GetInt("OC",0)+1);
 		RtUspanel.SetActive(false);
 

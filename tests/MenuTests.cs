@@ -320,22 +320,28 @@ public class MenuTests
     [Fact]
     public void RateUsPopupShowsOnItsCountsAndTheCoinRewardIsOnce()
     {
-        using (GameRun run = new GameRun(start: false))
+        using (GameRun first = new GameRun())
         {
-            PlayerPrefs.SetInt("OC", 3);
-            run.Start();
-            Assert.True(Shown("RateUsPanel"));
-            run.Do("click RateGo");
-            Assert.Equal(4, PlayerPrefs.GetInt("OC"));
-            Assert.True(run.Logged("OpenURL market://"));
-            run.Do("click RateAddCoin");
-            Assert.Equal(75000, run.Coins);
-            Assert.False(Shown("RateAddCoin"));
-            using (new GameRun(save: run.Save))
+            Assert.False(Shown("RateUsPanel"));
+            for (int start = 2; start <= 3; start++)
+                using (new GameRun(save: first.Save)) Assert.False(Shown("RateUsPanel"));
+            using (new GameRun(save: first.Save)) Assert.True(Shown("RateUsPanel"));
+            using (GameRun run = new GameRun(save: first.Save))
+            {
+                Assert.True(Shown("RateUsPanel"));
+                run.Do("click RateGo");
+                Assert.Equal(4, PlayerPrefs.GetInt("OC"));
+                Assert.True(run.Logged("OpenURL market://"));
+                run.Do("click RateAddCoin");
+                Assert.Equal(75000, run.Coins);
+                Assert.False(Shown("RateAddCoin"));
+            }
+            using (new GameRun(save: first.Save))
             {
                 Assert.False(Shown("RateUsPanel"));
                 Assert.False(Shown("RateAddCoin"));
                 Assert.True(Shown("RateStatic"));
+                Assert.Equal(5, PlayerPrefs.GetInt("OC"));
             }
         }
     }
