@@ -1,8 +1,11 @@
 // Plain stand-in for VoxelBusters Native Plugins (sign-in, cloud key-value store, game services).
 // Sign-in succeeds with the machine's user name as alias unless a test sets LocalUser.failWith;
-// the cloud store keeps its values in memory; reports and UIs answer through their callbacks.
+// the cloud store keeps its values in memory, and in the file that CLOUD_STORE names when it is
+// set, so that two save folders act as two devices; reports and UIs answer through their callbacks.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using VoxelBusters.NativePlugins;
 using VoxelBusters.NativePlugins.Common;
@@ -37,9 +40,15 @@ namespace VoxelBusters.NativePlugins
 
         readonly Dictionary<string, object> store = new Dictionary<string, object>();
 
+        /// <summary>The file that keeps the store between runs, one "KEY long|string VALUE" a line.</summary>
+        static string StoreFile { get { return Environment.GetEnvironmentVariable("CLOUD_STORE"); } }
+
         public void Initialise()
         {
             Debug.Log("CloudServices.Initialise");
+            if (!string.IsNullOrEmpty(StoreFile) && File.Exists(StoreFile))
+                foreach (string[] line in File.ReadAllLines(StoreFile).Select(l => l.Split(' ', 3)))
+                    store[line[0]] = line[1] == "long" ? (object)long.Parse(line[2]) : line[2];
             if (KeyValueStoreDidInitialiseEvent != null) KeyValueStoreDidInitialiseEvent(true);
         }
 
@@ -47,7 +56,12 @@ namespace VoxelBusters.NativePlugins
         public void SetLong(string key, long value) { store[key] = value; }
         public string GetString(string key) { return store.TryGetValue(key, out object v) ? v as string : null; }
         public void SetString(string key, string value) { store[key] = value; }
-        public void Synchronise() { Debug.Log("CloudServices.Synchronise"); }
+        public void Synchronise()
+        {
+            Debug.Log("CloudServices.Synchronise");
+            if (!string.IsNullOrEmpty(StoreFile))
+                File.WriteAllLines(StoreFile, store.Select(p => p.Key + (p.Value is long ? " long " : " string ") + p.Value));
+        }
     }
 
     public class LocalUser

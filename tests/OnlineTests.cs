@@ -136,6 +136,35 @@ public class OnlineTests
     }
 
     [Fact]
+    public void ASecondSaveOnTheSameCloudStoreRestoresTheFirstOnesCarAndLevel()
+    {
+        string store = System.IO.Path.GetTempFileName();
+        System.Environment.SetEnvironmentVariable("CLOUD_STORE", store);
+        try
+        {
+            using (GameRun a = new GameRun())
+            {
+                a.OpenLevel(1);
+                a.Do("trigger StartLine Jeep_03", "trigger FinishLine Jeep_03", "click SuccessMain", "");
+                SignIn(a);
+                a.Do("click CloudButton", "click Sync");
+            }
+            using (GameRun b = new GameRun())
+            {
+                Assert.Empty(GameDB.instance._GetCarList());
+                b.Do("click ShopButton", "click Restore", "click Restore");
+                Assert.Equal(new[] { "Jeep_03" }, GameDB.instance._GetCarList());
+                Assert.Equal(2, GameDB.instance._GetMaxLevel_V2());
+            }
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("CLOUD_STORE", null);
+            System.IO.File.Delete(store);
+        }
+    }
+
+    [Fact]
     public void SignInErrorsShowAsMessages()
     {
         using (GameRun run = new GameRun())
