@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using static Ui;
 
 /// <summary>The menu scene "Main": garage, mode pages, shop, settings, cloud, popups and loader.</summary>
@@ -118,6 +119,8 @@ public static class MainScene
             item.ID = "coin_pack_" + i;
             item.addcoin = Label("ShopItem_" + i + "_Coins", item.gameObject, (i * 10000).ToString("##,#"));
             item.storePrice = Label("ShopItem_" + i + "_Price", item.gameObject, "$" + i + ".99");
+            Add<BoxCollider>(item.gameObject);
+            Add<IAPButton>(item.gameObject, b => b.productId = item.ID);
         }
         Button("ShopClose", shop, garage, "ClickShopClose");
         GameObject iap = Obj("IAP");
@@ -214,7 +217,7 @@ public static class MainScene
         sale.promo_panel = Panel("SaleOffPanel", sale.gameObject, false);
         sale.priceLB = Label("SaleOffPrice", sale.promo_panel, "$0.99");
         Button("SaleOffClose", sale.promo_panel, sale, "ClickClose");
-        Button("SaleOffBuy", sale.promo_panel, sale, "ClickBuynow");
+        Add<IAPButton>(Button("SaleOffBuy", sale.promo_panel, sale, "ClickBuynow"), b => b.productId = sale.productCode);
 
         GUIUpdateSystem update = Add<GUIUpdateSystem>(Obj("UpdateSystem"), u => u.packetName = "com.brirevel.offroad");
         update.panel = Panel("UpdatePanel", update.gameObject, false);

@@ -1,6 +1,7 @@
 // Plain stand-in for Unity IAP (billing). The store answers unpaid: no purchase completes, and the
 // validator throws IAPSecurityException for every receipt except one that a test's own call to
-// UnityPurchasing.DeliverPurchase marks as paid. The tangles carry no key data.
+// UnityPurchasing.DeliverPurchase marks as paid. IAPButton, the codeless button, asks the store on a
+// click. The tangles carry no key data.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Purchasing.Security;
@@ -69,7 +70,7 @@ namespace UnityEngine.Purchasing
 
     public static class UnityPurchasing
     {
-        class Store : IStoreController, IExtensionProvider
+        internal class Store : IStoreController, IExtensionProvider
         {
             public IStoreListener listener;
 
@@ -80,7 +81,7 @@ namespace UnityEngine.Purchasing
             }
         }
 
-        static Store store;
+        internal static Store store;
         internal static readonly HashSet<string> paidReceipts = new HashSet<string>();
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
@@ -105,6 +106,18 @@ namespace UnityEngine.Purchasing
                 receipt = receipt
             };
             return store.listener.ProcessPurchase(new PurchaseEventArgs(p));
+        }
+    }
+
+    /// <summary>The codeless button: an NGUI click asks the store to buy productId.</summary>
+    public class IAPButton : MonoBehaviour
+    {
+        public string productId;
+
+        void OnClick()
+        {
+            if (UnityPurchasing.store == null) Debug.Log("Store not ready for " + productId);
+            else UnityPurchasing.store.InitiatePurchase(productId);
         }
     }
 }
