@@ -67,7 +67,7 @@ public static class Cars
         }
     }
 
-    /// <summary>The DATABASE prefab: the save store, the music and the interstitials.</summary>
+    /// <summary>The DATABASE prefab: the save store, the music, the interstitials and the resolution.</summary>
     public static readonly GameObject Database = new GameObject("DATABASE", () =>
     {
         GameObject go = Obj("DATABASE");
@@ -80,6 +80,7 @@ public static class Cars
             m.gamePlayClip = new AudioClip { name = "GamePlayMusic" };
         });
         Add<AdmobManager>(go);
+        Add<ResulationSetting>(go);
         return go;
     });
 }

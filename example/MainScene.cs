@@ -238,7 +238,6 @@ public static class MainScene
         Button("ExitNo", exit.popupPanel, exit, "ClickNo");
 
         Add<FpsRead>(Obj("FPS"), f => f.fpsLabel = Label("FpsText", f.gameObject));
-        Add<ResulationSetting>(Obj("Resolution"));
     }
 
     public static void NativeMessageFor(GameObject gui)

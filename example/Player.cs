@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using NWH.WheelController3D;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -119,6 +121,13 @@ public static class Player
                 foreach (CarController car in Engine.Objects.Select(o => o.GetComponent<CarController>()).Where(c => c != null && !c.garageMode))
                     car.carRpm = F(w[1]);
                 break;
+            case "pause":
+                Engine.Broadcast("OnApplicationPause", w[1] == "on");
+                break;
+            case "inspect":
+                target = Active(w[1]);
+                if (target != null) Inspect(target, w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null);
+                break;
             case "wait":
                 Engine.Run(F(w[1]), true);
                 return;
@@ -132,7 +141,44 @@ public static class Player
         Engine.Step();
     }
 
-    /// <summary>The scene's name, then each active label, sprite and panel with what it shows.</summary>
+    /// <summary>
+    /// The editor's inspector: on the first of go's Transform and components with a public field
+    /// or property member, sets it to value when one is given, then prints it.
+    /// </summary>
+    static void Inspect(GameObject go, string member, string value)
+    {
+        foreach (Component c in go.GetComponents<Component>())
+        {
+            FieldInfo field = c.GetType().GetField(member, BindingFlags.Public | BindingFlags.Instance);
+            PropertyInfo property = c.GetType().GetProperty(member, BindingFlags.Public | BindingFlags.Instance);
+            if (field == null && property == null) continue;
+            if (value != null)
+            {
+                object v = Convert.ChangeType(value, field != null ? field.FieldType : property.PropertyType, CultureInfo.InvariantCulture);
+                if (field != null) field.SetValue(c, v);
+                else property.SetValue(c, v);
+            }
+            Console.WriteLine(go.name + "." + member + " = " + Shown(field != null ? field.GetValue(c) : property.GetValue(c)));
+            return;
+        }
+        Debug.Log("no member " + member + " on " + go.name);
+    }
+
+    /// <summary>A value as the inspector line prints it.</summary>
+    static string Shown(object v)
+    {
+        if (v is float || v is double || v is decimal || v is int || v is long)
+            return Convert.ToDouble(v).ToString("0.###", CultureInfo.InvariantCulture);
+        if (v is Vector3 p) return "(" + Shown(p.x) + ", " + Shown(p.y) + ", " + Shown(p.z) + ")";
+        if (v is UnityEngine.Object o) return o.name;
+        if (v is ICollection items) return items.Count + " [" + string.Join(" ", items.Cast<object>().Select(Shown)) + "]";
+        return v == null ? "null" : v.ToString();
+    }
+
+    /// <summary>
+    /// The scene's name, each active label, sprite and panel with what it shows, and each active
+    /// car's colour.
+    /// </summary>
     public static void Show()
     {
         Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
@@ -145,6 +191,11 @@ public static class Player
             if (rect == null) continue;
             string shown = label != null ? "\"" + label.text + "\"" : sprite != null ? "[" + sprite.spriteName + "]" : "panel";
             Console.WriteLine("  " + go.name + " " + shown + (rect.alpha != 1 ? " alpha " + rect.alpha.ToString("0.##", CultureInfo.InvariantCulture) : ""));
+        }
+        foreach (CarColorPalet car in Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<CarColorPalet>()).Where(c => c != null))
+        {
+            Color c = car.carBody.GetColor("_Color");
+            Console.WriteLine("  " + car.name + " colour (" + Math.Round(c.r * 255) + ", " + Math.Round(c.g * 255) + ", " + Math.Round(c.b * 255) + ")");
         }
     }
 }

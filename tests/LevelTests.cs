@@ -359,10 +359,12 @@ public class LevelTests
             Assert.Equal("LEVEL 01", Text("LevelName"));
             run.Wait(0.5f);
             Assert.Equal("60", Text("FpsText"));
+            run.Do("click Pause", "click PauseMain", "");
+            Assert.Equal("Main", Scene);
+            Assert.Equal(1536, Screen.width);
         }
         using (GameRun run = new GameRun())
         {
-            Assert.Equal(1536, Screen.width);
             Assert.True(Shown("GooglePlayIcon") && !Shown("GameCenterIcon"));
             Assert.True(Shown("LogOutGroup") && Shown("Achievements"));
             NativeMessage.instance.ShowMessage("hello");
