@@ -157,6 +157,7 @@ public class CloudGUI : MonoBehaviour
         }   
         else
         {
+            waitIcon.SetActive(false);
             NativeMessage.instance.ShowMessage("Logout Error \n"+_error);
         }                
     }
@@ -205,6 +206,7 @@ public class CloudGUI : MonoBehaviour
             OffIcons();
 
             loginStatus = false;
+            loginLabel.color = normColor;
 
             waitIcon.SetActive(false);
             Debug.Log("Sign-In Failed with error " + _error);

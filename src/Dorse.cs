@@ -22,7 +22,7 @@ public class Dorse : MonoBehaviour {
 	public GameObject startFlag;
 	public GameObject finishFlag;
 
-	void Start(){
+	void OnEnable(){
 		LoadItem._OnErrorMission += new LoadItem.OnErrorMission (LoadItem__OnErrorMission);
 	}
 
@@ -66,8 +66,9 @@ public class Dorse : MonoBehaviour {
 	{
 		if(other.gameObject.tag=="EndMissionPoint"){
 			
-			// Re-entering the end point after a delivery must not pay out a second time.
-			if (onOff) {
+			// Re-entering the end point after a delivery, or reaching it after the load dropped,
+			// must not pay out.
+			if (onOff || errorMission) {
 				return;
 			}
 

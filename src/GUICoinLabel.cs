@@ -16,10 +16,9 @@ public class GUICoinLabel : MonoBehaviour {
 		GetComponent <UILabel>().text = value.ToString("##,#");
 	}
 
-	void OnEnable () {
+	void Awake () {
 		
-		// Subscribes on enable but unsubscribes only on destroy, so each disable/enable pair adds
-		// another handler.
+		// Subscribes once, as it unsubscribes once on destroy, and follows the balance while hidden.
 		GameDB._OnRefreshCoin+=CoinDB__OnRefreshCoin;
 	
 	}

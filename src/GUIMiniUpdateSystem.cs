@@ -26,9 +26,8 @@ public class GUIMiniUpdateSystem : MonoBehaviour {
 		{
 
 
-			// Application.version must be a plain integer here, or Convert.ToInt32 throws and the
-			// check never starts.
-			bundleVersion = System.Convert.ToInt32(Application.version);
+			// A dotted version such as "1.4" compares by its first number.
+			bundleVersion = System.Convert.ToInt32(Application.version.Split('.')[0]);
 
 
 			StartCoroutine(ChechUpdate());

@@ -19,8 +19,8 @@ public class GUIUpdateSystem : MonoBehaviour {
 
 		Debug.Log("V :"+Application.version);
 
-		// Application.version must be a plain integer, or this throws and no check runs.
-		bundleVersion = System.Convert.ToInt32(Application.version);
+		// A dotted version such as "1.4" compares by its first number.
+		bundleVersion = System.Convert.ToInt32(Application.version.Split('.')[0]);
 		
 		
 		if(UpdateCount())

@@ -91,17 +91,21 @@ public class GameDB : MonoBehaviour
         {
             DontDestroyOnLoad(gameObject);
             created = true;
+            kept = true;
         }
 
     }
 
     /// <summary>
-    /// Any destroyed instance disposes the shared SQLiteDB.Instance, including a duplicate from a
-    /// later scene.
+    /// Only the kept instance disposes the shared SQLiteDB.Instance; a duplicate from a later scene
+    /// leaves it open.
     /// </summary>
     void OnDestroy()
     {
-        db.Dispose();
+        if (kept)
+        {
+            db.Dispose();
+        }
     }
 
     void OnEnable()
@@ -455,10 +459,11 @@ public class GameDB : MonoBehaviour
         }
         else
         {
-            // On this path CloudCoinDBReader stays null until the next ReadInit_CloudCoin, so
-            // _GetCloudCoin cannot be used before then.
+            // An old save without the table gets it with its default row, then reads it.
             CreateCloudCoin();
             SetDefaulCloudData();
+            CloudCoinDBReader = db.GetAllData("cloud_coin");
+            CloudCoinDBReader.Read();
         }
     }
 
@@ -1032,5 +1037,6 @@ public class GameDB : MonoBehaviour
 
     //unity singleton
     static bool created = false;
+    bool kept;
     public int CurrentMaxLevel = 0;
 }

@@ -21,7 +21,9 @@ public class ProbeReplace : MonoBehaviour {
 
 	public void Update()
 	{
-        if(start)
+        // The scan steps on within the same frame until it reaches the end. A ScanSpeed of zero or
+        // below never arrives.
+        while(start)
         {
             // ScanSpeed is the step distance for each pass, not a speed per second.
             LazerScaner.transform.localPosition = Vector3.MoveTowards(LazerScaner.transform.localPosition, EndPoint.transform.localPosition, ScanSpeed);
@@ -36,12 +38,6 @@ public class ProbeReplace : MonoBehaviour {
             {
                 start = false;
                 _ProbeGroup.probePositions = LazerScaner.GetComponent<LazerProbeScaner>().hitPoints.ToArray();
-            }
-            else
-            {
-                // The scan repeats within the same frame until it reaches the end. A ScanSpeed of
-                // zero or below never arrives.
-                Update();
             }
 
         }

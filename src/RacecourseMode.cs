@@ -69,6 +69,7 @@ public class RacecourseMode : MonoBehaviour {
 	private int bonusCount;
 
 	private bool finish;
+	private bool started;
 
 	void Start(){
 		carDamage = 0;
@@ -181,6 +182,7 @@ public class RacecourseMode : MonoBehaviour {
 
 	void StartDedect__OnStartLine ()
 	{
+		started = true;
 		gameTimer.Start ();
 	}
 
@@ -200,7 +202,10 @@ public class RacecourseMode : MonoBehaviour {
 		if (_OnContunie != null) {
 			_OnContunie();
 		}
-		gameTimer.Start ();
+		// Before the start line there is nothing to resume.
+		if (started) {
+			gameTimer.Start ();
+		}
 		controlPanel.SetActive (true);
 		pausePanel.SetActive (false);
 		buttonsPanel.SetActive (true);

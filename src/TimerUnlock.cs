@@ -50,6 +50,9 @@ public class TimerUnlock : MonoBehaviour
         {
             // Days are not shown. For example, 3725 seconds left displays as "[1:02:05]".
             timeLeftStr = "[" + string.Format("{0}:{1:D2}:{2:D2}", timeLeft.Hours, timeLeft.Minutes, timeLeft.Seconds) + "]";
+            // A new countdown, as after ResetTimer, turns the button off again.
+            endTimer = false;
+            buttonCollider.enabled = endTimer;
         }
         else
         {

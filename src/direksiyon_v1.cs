@@ -74,14 +74,15 @@ public class direksiyon_v1 : MonoBehaviour
         TouchID = -1;
         direksiyon.transform.rotation = Quaternion.Euler(0, 0, 0);
         firstAng = direksiyon.transform.rotation.eulerAngles.z;
-        // Overrides the field's initial 20; drag deltas are scaled by 0.6 and the return path
-        // divides by it.
+        // Overrides the field's initial 20; drag deltas are scaled by 0.6.
         sensitive = 0.6f;
 
         if (CONTROL==0)
         {
             frenGyro.SetActive(false);
             frenSprite.SetActive(true);
+            direksiyonTexture.SetActive(true);
+            direksiyon.SetActive(true);
 
             direksiyonButton.SetActive(true);
             LeftRightButtons.SetActive(false);
@@ -174,8 +175,8 @@ public class direksiyon_v1 : MonoBehaviour
                 {
                     touchOut = false;
                 }
-                // For example tAngle 30 with sensitive 0.6 gives difAngle 50.
-                difAngle = tAngle / sensitive;
+                // The same scale as while dragging, so the output does not jump on release.
+                difAngle = tAngle / sensWheel;
             }
         }
         else if (CONTROL == 1)

@@ -62,8 +62,10 @@ public class LevelTests
             Assert.True(Shown("WheelGroup"));
             Assert.False(Shown("LeftRight"));
             Circle(run, 8);
-            Assert.True(d.difAngle < -50, "turned " + d.difAngle);
+            float turned = d.difAngle;
+            Assert.True(turned < -50, "turned " + turned);
             run.Do("touch 350 250 ended 1");
+            Assert.InRange(d.difAngle, turned, 0);
             run.Wait(0.5f);
             Assert.Equal(0, d.difAngle);
             Circle(run, 40, -1);
@@ -103,6 +105,9 @@ public class LevelTests
             Assert.True(Shown("BrakeGyro"));
             run.Do("tilt 0.5");
             Assert.Equal(200, direksiyon_v1.instance.difAngle);
+            PlayerPrefs.SetInt("CONTROL", 0);
+            direksiyon_v1.instance.ReStart();
+            Assert.True(Shown("Wheel"));
         }
     }
 
@@ -233,7 +238,7 @@ public class LevelTests
         using (GameRun run = OnCourse(1, 2, 3))
         {
             Assert.Equal("60sc : 3000", Text("Limit_01"));
-            run.Do("wait 1.5");
+            run.Do("click Pause", "click Continue", "wait 1.5");
             Assert.Equal("0", Text("Time"));
             run.Do("trigger StartLine Jeep_03", "wait 1.5");
             Assert.Equal("1", Text("Time"));
@@ -402,6 +407,11 @@ public class LevelTests
             Assert.Equal(24, probes.Length);
             Assert.Equal(-0.3f, probes[0].y, 3);
             Assert.Equal(4.5f, probes[1].y, 3);
+            Obj("LazerScanner").transform.localPosition = new Vector3(-10, 5, 0);
+            Get<ProbeReplace>("ProbeScanner").ScanSpeed = 0.0002f;
+            Get<ProbeReplace>("ProbeScanner").start = true;
+            run.Do("");
+            Assert.InRange(Obj("LazerScanner").transform.localPosition.x, 9.5f, 10);
         }
     }
 }

@@ -18,6 +18,12 @@ public class MenuTests
             Assert.Equal("55,000", Text("CoinLabel"));
             GameDB.instance._AddCoin(1234);
             Assert.Equal("56,234", Text("CoinLabel"));
+            GameObject label = Obj("CoinLabel");
+            label.SetActive(false);
+            label.SetActive(true);
+            run.Do("click Start", "click Challenge", "click Level_01", "");
+            GameDB.instance._AddCoin(1);
+            Assert.Equal(56235, run.Coins);
         }
     }
 
@@ -411,6 +417,11 @@ public class MenuTests
                 Obj("Bonus_03").SendMessage("OnApplicationPause", false);
                 again.Do("wait 1.2");
                 Assert.Equal("[PLAY]", Text("Bonus_03_Timer"));
+                again.Do("inspect Bonus_03 reset true", "click Bonus_03", "");
+                Assert.Equal("Main", Scene);
+                PlayerPrefs.SetString("BONUS_03", System.DateTime.Now.ToBinary().ToString());
+                Obj("Bonus_03").SendMessage("OnApplicationPause", false);
+                again.Do("");
                 again.Do("click Bonus_03", "");
                 Assert.Equal("BonusLevel_03", Scene);
             }

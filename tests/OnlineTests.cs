@@ -235,8 +235,10 @@ public class OnlineTests
     public void ANewerServerVersionShowsTheUpdateImages()
     {
         using (WebServers servers = Servers())
-        using (GameRun run = new GameRun(proxy: "http://127.0.0.1:" + servers.Port))
+        using (GameRun run = new GameRun(start: false, proxy: "http://127.0.0.1:" + servers.Port))
         {
+            Application.version = "1.0";
+            run.Start();
             run.Do("wait 1");
             Assert.True(Shown("UpdatePanel"));
             Assert.Equal(600, Get<UITexture>("UpdateImage").width);

@@ -17,6 +17,9 @@ public class SaveStoreTests
             Assert.True(GameDB.instance._GetMusic());
             Assert.True(GameDB.instance._GetSFX());
             Assert.Equal(1, GameDB.instance._GetControlType());
+            // A later scene's own DATABASE object leaves the store open when it goes.
+            Object.Destroy(new GameObject("Later").AddComponent<GameDB>().gameObject);
+            run.Wait(0.1f);
             GameDB.instance._SetSFX(false);
             GameDB.instance._SetMusic(false);
             GameDB.instance._SetControlType(2);
@@ -71,6 +74,7 @@ public class SaveStoreTests
             run.Start();
             Assert.Equal(51, GameDB.instance._GetMaxLevel_V2());
             Assert.Equal(7, run.Coins);
+            Assert.Equal(0, GameDB.instance._GetCloudCoin());
         }
     }
 }
