@@ -421,8 +421,7 @@ public class MenuTests
                 Assert.Equal("Main", Scene);
                 PlayerPrefs.SetString("BONUS_03", System.DateTime.Now.ToBinary().ToString());
                 Obj("Bonus_03").SendMessage("OnApplicationPause", false);
-                again.Do("");
-                again.Do("click Bonus_03", "");
+                again.Do("", "click Bonus_03", "");
                 Assert.Equal("BonusLevel_03", Scene);
             }
         }
