@@ -6,7 +6,7 @@ using UnityStandardAssets.Cameras;
 using Xunit;
 using static GameRun;
 
-/// <summary>The level jobs: J22–J26, J29–J33.</summary>
+/// <summary>The level scenes: challenge levels, races, tuning, controls and editor tools.</summary>
 public class LevelTests
 {
     static GameRun InLevel(int level = 1, Action<GameRun> before = null)

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static GameRun;
 
-/// <summary>The menu jobs of scene Main: J2–J11, J14, J15, J17, J21.</summary>
+/// <summary>The menus of scene Main.</summary>
 public class MenuTests
 {
     static Color CarColor(string car) { return Get<CarColorPalet>(car).carBody.GetColor("_Color"); }

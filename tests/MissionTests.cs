@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static GameRun;
 
-/// <summary>Delivery missions (J27) and bonus levels (J28).</summary>
+/// <summary>Delivery missions and bonus levels.</summary>
 public class MissionTests
 {
     static GameRun Open(string button)

@@ -5,7 +5,7 @@ using VoxelBusters.NativePlugins;
 using Xunit;
 using static GameRun;
 
-/// <summary>The online jobs on their stand-ins: J12, J13, J16, J18, J19, J20.</summary>
+/// <summary>The online parts on their stand-ins: cloud, sign-in, store, ads and web reports.</summary>
 public class OnlineTests
 {
     static CloudServices Cloud { get { return NPBinding.CloudServices; } }

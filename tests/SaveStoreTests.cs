@@ -3,7 +3,7 @@ using SQLiteDatabase;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J1: the save store that GameDB keeps in GAME.db.</summary>
+/// <summary>The save store that GameDB keeps in GAME.db.</summary>
 public class SaveStoreTests
 {
     [Fact]
