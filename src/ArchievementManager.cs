@@ -202,7 +202,7 @@ public class ArchievementManager : MonoBehaviour {
         Debug.Log("ArchievementManager " + CHALLENGE);
         // Dividing by 100 and multiplying by 100 gives levelNo back, so level 40 reports 40.0 and
         // anything from 100 up reports full progress.
-        double values = ((double)levelNo / 100.0d) * 100.0d;
+        double values = (levelNo / 100.0d) * 100.0d;
         NPBinding.GameServices.ReportProgressWithGlobalID(CHALLENGE, values, (bool _status, string _error) => {
             if (_status)
                 Debug.Log("Success Send");

@@ -22,7 +22,7 @@ public class tryAgainButton : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        var unbiasedTimeLeft = ((TimeSpan)(unbiasedTimerEndTimestamp - UnbiasedTime.Instance.Now()));
+        var unbiasedTimeLeft = unbiasedTimerEndTimestamp - UnbiasedTime.Instance.Now();
         if (unbiasedTimeLeft.TotalSeconds > 0)
         {
              // Days are dropped and hours are not padded, e.g. 90 s shows 0:01:30.
