@@ -193,10 +193,8 @@ public static class CloudAPI
     static void Sync_Cars()    
     {
         
-        List<string> CarList = new List<string>();
-
         // Device Data , Bu datayazılabilir + güncelleyebilir durumdadır.
-        CarList = GameDB.instance._GetCarList();
+        List<string> CarList = GameDB.instance._GetCarList();
 
         // Cloud Data
         string stringCloudData = NPBinding.CloudServices.GetString(CAR_LIST);
@@ -286,10 +284,8 @@ public static class CloudAPI
     static void Sync_PaidScenes()
     {
 
-        List<string> PaidSceneList = new List<string>();
-
         // Device Data , Bu datayazılabilir + güncelleyebilir durumdadır.
-        PaidSceneList = GameDB.instance._GetPaidList();
+        List<string> PaidSceneList = GameDB.instance._GetPaidList();
 
         // Cloud Data
         string stringCloudData = NPBinding.CloudServices.GetString(PAID_SCENE_LIST);

@@ -195,12 +195,9 @@ public class Garage : MonoBehaviour {
 	{
 		fakeLoading.SetActive(false);
 
-		carObjGroup carScript = carList[defaultCarIndex];
-
-		carScript.OnOff(true);
+		carList[defaultCarIndex].OnOff(true);
 		InitPriceButtons(defaultCarIndex);
-        carObjGroup carPNoderef = carList[defaultCarIndex];
-        SceneLoader.active_car = carPNoderef.car.name;
+        SceneLoader.active_car = carList[defaultCarIndex].car.name;
 
         levelBonusLB.text = "+" + carList[defaultCarIndex].car.GetComponent<CarDamage>().LevelBonus.ToString();
 		carIndex = defaultCarIndex;
@@ -267,12 +264,9 @@ public class Garage : MonoBehaviour {
 		for(int i = 0; i != carList.Count;i++)
 		{
 			if(carIndex == i) {
-				carObjGroup carScript = carList[i];
-
-				carScript.OnOff(true);
+				carList[i].OnOff(true);
 				InitPriceButtons(i);
-                carObjGroup objRef = carList[i];
-                SceneLoader.active_car = objRef.car.name;
+                SceneLoader.active_car = carList[i].car.name;
                 levelBonusLB.text = "+" + carList[i].car.GetComponent<CarDamage>().LevelBonus.ToString();
 			}
 			else 				

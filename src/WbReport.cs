@@ -22,7 +22,6 @@ public class WbReport  : MonoBehaviour
 	IEnumerator InstallReport () 
     {
         string platform = "ANDROID";
-        platform = "ANDROID";
 #if UNITY_IOS
         platform = "IOS";
 #endif
@@ -37,8 +36,7 @@ public class WbReport  : MonoBehaviour
 
      IEnumerator SendReportPRC(string PRICE, string PRODUCT_CODE) 
     {
-        string platform =string.Empty;
-        platform = "ANDROID";
+        string platform = "ANDROID";
 #if UNITY_IOS
         platform = "IOS";
 #endif
