@@ -19,19 +19,19 @@ public class GUICoinLabel : MonoBehaviour {
 	void Awake () {
 		
 		// Subscribes once, as it unsubscribes once on destroy, and follows the balance while hidden.
-		GameDB._OnRefreshCoin+=CoinDB__OnRefreshCoin;
+		GameDB._OnRefreshCoin+=GameDB__OnRefreshCoin;
 	
 	}
 
 	void OnDestroy()
 	{
 		
-		GameDB._OnRefreshCoin-=CoinDB__OnRefreshCoin;
+		GameDB._OnRefreshCoin-=GameDB__OnRefreshCoin;
 		
 		
 	}
 
-	void CoinDB__OnRefreshCoin (int Coin)
+	void GameDB__OnRefreshCoin (int Coin)
 	{
 		GetComponent <UILabel>().text = Coin.ToString("##,#");
 	}

@@ -291,22 +291,22 @@ public class direksiyon_v1 : MonoBehaviour
                     // The z Euler angle of this quaternion, built from the offset between the
                     // wheel centre and the finger, changes as the finger circles the centre.
                     direksiyon.transform.rotation = new Quaternion(direksiyon.transform.position.x - tempV.x, direksiyon.transform.position.y - tempV.y, 0, 0);
-                    float aaa = direksiyon.transform.rotation.eulerAngles.z;
-                    float dif = aaa - firstAng;
-                    float xx = dif * sensitive;
-                    firstAng = aaa;
+                    float fingerAngle = direksiyon.transform.rotation.eulerAngles.z;
+                    float dif = fingerAngle - firstAng;
+                    float turn = dif * sensitive;
+                    firstAng = fingerAngle;
 
 
                     Quaternion tempQ = direksiyonTexture.transform.rotation;
                     // eulerAngles wraps between 0 and 360, so a wrap gives a jump near ±360 that
                     // this range throws away. Changes within ±0.01 are also ignored.
-                    if (xx < 50 && xx > -50)
+                    if (turn < 50 && turn > -50)
                     {
-                        if (xx < -0.01f)
+                        if (turn < -0.01f)
                         {
                             yon = "<--";
                             // Turning stops at ±360; past ±350 the value snaps to the limit.
-                            if (tAngle + xx < -350)
+                            if (tAngle + turn < -350)
                             {
                                 yon += " Durdur";
                                 direksiyonTexture.transform.rotation = Quaternion.Euler(0, 0, -360);
@@ -316,14 +316,14 @@ public class direksiyon_v1 : MonoBehaviour
                             {
                                 // The sprite turns opposite to the sign of tAngle in both
                                 // directions.
-                                direksiyonTexture.transform.rotation = tempQ * Quaternion.Euler(0, 0, -xx);
-                                tAngle += xx;
+                                direksiyonTexture.transform.rotation = tempQ * Quaternion.Euler(0, 0, -turn);
+                                tAngle += turn;
                             }
                         }
-                        else if (xx > 0.01f)
+                        else if (turn > 0.01f)
                         {
                             yon = "-->";
-                            if (tAngle + xx > 350)
+                            if (tAngle + turn > 350)
                             {
                                 yon += " Durdur";
                                 direksiyonTexture.transform.rotation = Quaternion.Euler(0, 0, 360);
@@ -331,8 +331,8 @@ public class direksiyon_v1 : MonoBehaviour
                             }
                             else
                             {
-                                direksiyonTexture.transform.rotation = tempQ * Quaternion.Euler(0, 0, -xx);
-                                tAngle += xx;
+                                direksiyonTexture.transform.rotation = tempQ * Quaternion.Euler(0, 0, -turn);
+                                tAngle += turn;
                             }
                         }
                     }
