@@ -42,14 +42,14 @@ public class MissionNavigation : MonoBehaviour
     /// <summary>
     /// A new start replaces the target. Only one mission is guided at a time.
     /// </summary>
-    void Dorse__Mission_OnStart(int missionId, GameObject finishTarget) //GÖREV BAÞLADI
+    void Dorse__Mission_OnStart(int missionId, GameObject finishTarget) //GÖREV BAŞLADI
     {
         target = finishTarget.transform;
         enMission = true;
         pointer.SetActive(true);
     }
 
-    void Dorse__Mission_OnFinish(MissionKit missionKit)//GÖREV BÝTTÝ
+    void Dorse__Mission_OnFinish(MissionKit missionKit)//GÖREV BİTTİ
     {
         target = null;
         enMission = false;
